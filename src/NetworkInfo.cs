@@ -1,0 +1,126 @@
+using System;
+using System.Net.NetworkInformation;
+
+using System.Net;
+using System.Net.Sockets;
+
+namespace IPToolLite
+{
+    /// <summary>
+    /// Holds one set of this computer's IPv4 settings, shared across the program through static
+    /// members; all values stay empty strings until populateMyNetworkInfo has found a matching
+    /// interface.
+    /// </summary>
+    class NetworkInfo//This Class is Used to Gather Network Information
+    {
+        private static string m_Subnet = string.Empty;
+        private static string m_NetworkGateWay = string.Empty;
+        private static string m_ipAddress = string.Empty;
+        private static string m_ApplicationId = string.Empty;
+        
+        private static int m_UdpPort = 3972;
+
+        /// <summary>
+        /// Takes only the first interface that is up and not loopback, whether or not it has a
+        /// gateway, so a later adapter with a gateway is never looked at.
+        /// </summary>
+        public static void populateMyNetworkInfo()
+        {
+            
+            foreach (NetworkInterface network in NetworkInterface.GetAllNetworkInterfaces())
+            {
+
+                if (network.NetworkInterfaceType != NetworkInterfaceType.Loopback && network.OperationalStatus == OperationalStatus.Up)
+                {
+                    foreach (GatewayIPAddressInformation d in network.GetIPProperties().GatewayAddresses)
+                    {
+                        // With several gateways the outer loop runs again and overwrites the
+                        // values, so the last gateway and the IPv4 address found under it win.
+                        m_NetworkGateWay = d.Address.ToString();
+                        UnicastIPAddressInformationCollection UnicastIPInfoCol = network.GetIPProperties().UnicastAddresses;
+
+                        foreach (UnicastIPAddressInformation UnicatIpInfo in UnicastIPInfoCol)
+                        {
+
+                            // Only IPv4 addresses are kept, since Subnet is filled from IPv4Mask.
+                            if (UnicatIpInfo.Address.AddressFamily == AddressFamily.InterNetwork)
+                            {
+                                m_ipAddress = UnicatIpInfo.Address.ToString();
+                                m_Subnet = UnicatIpInfo.IPv4Mask.ToString();
+                                if (m_Subnet != string.Empty) 
+                                {
+                                        break;
+                                }
+                            }
+                        }
+                    }
+                    // Stops after the first qualifying interface even when it had no IPv4 address,
+                    // leaving the fields as they were.
+                    break;
+                }
+            }
+
+         }
+
+        public static string Subnet
+        {
+            get
+            {
+                return m_Subnet;
+            }
+            set
+            {
+                m_Subnet = value;
+            }
+        }
+
+        public static string NetworkGateWay
+        {
+            get
+            {
+                return m_NetworkGateWay;
+            }
+            set
+            {
+                m_NetworkGateWay = value;
+            }
+        }
+
+        public static string IPAddress
+        {
+            get
+            {
+                return m_ipAddress;
+            }
+            set
+            {
+                m_ipAddress = value;            
+            }
+        }
+
+        /// <summary>
+        /// Built once on first read and then cached, so it keeps whatever IP address was known at
+        /// that moment; reading it before populateMyNetworkInfo fixes it to "IPToolLite" alone.
+        /// </summary>
+        public static string ApplicationId
+        {
+            get
+            {
+                if (m_ApplicationId == string.Empty)
+                {
+                    m_ApplicationId = "IPToolLite" + m_ipAddress;
+                }
+                return m_ApplicationId;
+            }
+        }
+
+
+        public static int UdpPort
+        {
+            get
+            {
+                return m_UdpPort;
+            }
+        }
+    }
+}
