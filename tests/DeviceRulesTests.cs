@@ -1,0 +1,55 @@
+using Xunit;
+
+namespace IPToolLite
+{
+    public class DeviceRulesTests
+    {
+        [Fact]
+        public void ValidateAcceptsAHostInItsSubnetAndRejectsBadCombinations()
+        {
+            Assert.True(CDeviceInfo.Validate("10.39.72.11", "255.255.255.0", "10.39.72.254"));
+            Assert.False(CDeviceInfo.Validate("10.39.72.0", "255.255.255.0", "10.39.72.254"));
+            Assert.False(CDeviceInfo.Validate("10.39.72.255", "255.255.255.0", "10.39.72.254"));
+            Assert.False(CDeviceInfo.Validate("10.39.72.11", "255.255.255.0", "10.39.72.11"));
+            Assert.False(CDeviceInfo.Validate("10.39.72.11", "255.255.255.0", "10.39.73.1"));
+        }
+
+        [Fact]
+        public void AddressSettersDropTextThatIsNotAUsableAddress()
+        {
+            CDeviceInfo device = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1");
+
+            device.IpAddress = "not an address";
+            device.Subnet = "255.255.255.255";
+            device.GateWay = "0.0.0.0";
+
+            Assert.Equal(new[] { "10.39.72.11", "255.255.255.0", "10.39.72.254" }, new[] { device.IpAddress, device.Subnet, device.GateWay });
+            Assert.False(device.IsIPSettingsChanged);
+        }
+
+        [Fact]
+        public void FirmwareBelowTwoPointOneIsNotSupportedAndKeepsItsConnectionType()
+        {
+            Assert.True(new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "1.9").IsNotSupported);
+            CDeviceInfo old = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.0");
+            Assert.True(old.IsNotSupported);
+            Assert.False(new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1").IsNotSupported);
+
+            old.isIP = true;
+            old.isNCB = true;
+            Assert.False(old.isIP || old.isNCB || old.IsConnectionSettingsChange);
+        }
+
+        [Fact]
+        public void TickingOneConnectionTypeClearsTheOther()
+        {
+            CDeviceInfo device = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1");
+
+            device.isIP = true;
+            Assert.False(device.isNCB);
+            device.isNCB = true;
+            Assert.False(device.isIP);
+            Assert.True(device.IsConnectionSettingsChange);
+        }
+    }
+}
