@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,7 +12,9 @@ namespace IPToolLite
     /// <summary>
     /// The main window, shown as the program shows it: its Load starts the listener, which stays
     /// open for every test of the collection, and the first scan fills the device list. The
-    /// devices of stubs/devices.txt answer from the stand-in that stubs/lan.sh runs.
+    /// devices of stubs/devices.txt answer from the stand-in that stubs/lan.sh runs. The tests
+    /// leave no change pending, so closing the window at the end must stop the listener; a failure
+    /// there is reported as the collection's cleanup failure.
     /// </summary>
     public class LanFixture : IDisposable
     {
@@ -30,7 +35,13 @@ namespace IPToolLite
 
         public void Dispose()
         {
-            CudpServer.getInstance().stopListening();
+            Form.Close();
+            using (UdpClient probe = new UdpClient())
+            {
+                probe.Send(Encoding.ASCII.GetBytes("after close"), 11, "127.0.0.1", NetworkInfo.UdpPort);
+            }
+            Thread.Sleep(500);
+            Assert.DoesNotContain("after close", CudpServer.ResponseList);
         }
     }
 
