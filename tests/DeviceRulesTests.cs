@@ -4,6 +4,11 @@ namespace IPToolLite
 {
     public class DeviceRulesTests
     {
+        static CDeviceInfo Device(string version)
+        {
+            return new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", version);
+        }
+
         [Fact]
         public void ValidateAcceptsAHostInItsSubnetAndRejectsBadCombinations()
         {
@@ -17,7 +22,7 @@ namespace IPToolLite
         [Fact]
         public void AddressSettersDropTextThatIsNotAUsableAddress()
         {
-            CDeviceInfo device = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1");
+            CDeviceInfo device = Device("2.1");
 
             device.IpAddress = "not an address";
             device.Subnet = "255.255.255.255";
@@ -30,10 +35,10 @@ namespace IPToolLite
         [Fact]
         public void FirmwareBelowTwoPointOneIsNotSupportedAndKeepsItsConnectionType()
         {
-            Assert.True(new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "1.9").IsNotSupported);
-            CDeviceInfo old = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.0");
+            Assert.True(Device("1.9").IsNotSupported);
+            CDeviceInfo old = Device("2.0");
             Assert.True(old.IsNotSupported);
-            Assert.False(new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1").IsNotSupported);
+            Assert.False(Device("2.1").IsNotSupported);
 
             old.isIP = true;
             old.isNCB = true;
@@ -43,7 +48,7 @@ namespace IPToolLite
         [Fact]
         public void TickingOneConnectionTypeClearsTheOther()
         {
-            CDeviceInfo device = new CDeviceInfo("host", "10.39.72.11", "255.255.255.0", "10.39.72.254", "AA", "2.1");
+            CDeviceInfo device = Device("2.1");
 
             device.isIP = true;
             Assert.False(device.isNCB);

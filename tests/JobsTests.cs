@@ -102,7 +102,6 @@ namespace IPToolLite
                 device.HostName = "renamed";
                 device.IpAddress = "10.39.72.21";
                 BroadCast.SendDeviceSetMessage(device);
-                device.IsIPSettingsChanged = false;
                 device.HostName = hostName;
                 device.IpAddress = ip;
 
