@@ -21,8 +21,8 @@ namespace IPToolLite
         private static int m_UdpPort = 3972;
 
         /// <summary>
-        /// Takes only the first interface that is up and not loopback, whether or not it has a
-        /// gateway, so a later adapter with a gateway is never looked at.
+        /// Takes the first interface that is up, not loopback and has an IPv4 gateway; one without,
+        /// such as a virtual or tunnel adapter, is passed over.
         /// </summary>
         public static void populateMyNetworkInfo()
         {
@@ -32,9 +32,16 @@ namespace IPToolLite
 
                 if (network.NetworkInterfaceType != NetworkInterfaceType.Loopback && network.OperationalStatus == OperationalStatus.Up)
                 {
+                    bool hasGateway = false;
                     foreach (GatewayIPAddressInformation d in network.GetIPProperties().GatewayAddresses)
                     {
-                        // With several gateways the outer loop runs again and overwrites the
+                        // An IPv6 gateway is skipped, since the values stored here are IPv4.
+                        if (d.Address.AddressFamily != AddressFamily.InterNetwork)
+                        {
+                            continue;
+                        }
+                        hasGateway = true;
+                        // With several IPv4 gateways the loop runs again and overwrites the
                         // values, so the last gateway and the IPv4 address found under it win.
                         m_NetworkGateWay = d.Address.ToString();
                         UnicastIPAddressInformationCollection UnicastIPInfoCol = network.GetIPProperties().UnicastAddresses;
@@ -54,9 +61,12 @@ namespace IPToolLite
                             }
                         }
                     }
-                    // Stops after the first qualifying interface even when it had no IPv4 address,
-                    // leaving the fields as they were.
-                    break;
+                    // Stops after the first interface with an IPv4 gateway even when it had no IPv4
+                    // address, leaving the fields as they were.
+                    if (hasGateway)
+                    {
+                        break;
+                    }
                 }
             }
 

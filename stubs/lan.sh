@@ -19,6 +19,11 @@ trap 'exit 130' INT TERM
 set -e
 ip netns add "$app"
 ip netns add "$devices"
+# A virtual adapter with no gateway, listed before veth0, as a VPN or host-only adapter is on a PC.
+ip -n "$app" link add vpn0 type veth peer name vpn1
+ip -n "$app" addr add 192.168.39.1/24 dev vpn0
+ip -n "$app" link set vpn0 up
+ip -n "$app" link set vpn1 up
 ip link add veth0 netns "$app" type veth peer name veth0 netns "$devices"
 ip -n "$devices" addr add 10.39.72.254/24 dev veth0
 ip -n "$app" addr add 10.39.72.1/24 dev veth0
