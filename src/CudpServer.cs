@@ -40,13 +40,13 @@ namespace IPToolLite
         }
 
         /// <summary>
-        /// Reports true only while the underlying socket says it is connected.
+        /// Reports true only while the listener's socket is open and bound to the port.
         /// </summary>
         public bool isListening
         {
             get
             {
-                if (client != null && client.Client.Connected == true)
+                if (client != null && client.Client.IsBound == true)
                 {
                     return true;
                 }
@@ -70,8 +70,8 @@ namespace IPToolLite
             {
                 if (client == null)
                 {
-                    // The socket is created once and reused on later calls, so after stopListening
-                    // closes it a new call reuses the closed client and fails.
+                    // The socket is created on the first call after start or after stopListening,
+                    // which drops the closed one; calls in between reuse it.
                     client = new UdpClient(NetworkInfo.UdpPort);
                     // A 64 KiB buffer holds a burst of replies from many devices answering one
                     // broadcast.
@@ -85,12 +85,15 @@ namespace IPToolLite
                 while (true)
                 {
                     byte[] recvBuffer;
-                    // The lock guards only this loop; fetchResponses and clearResponseList reach
-                    // the list without it.
+                    // The list itself is locked for each reply, as in fetchResponses and
+                    // clearResponseList, which the UI thread calls.
                     lock (this)
                     {
                         recvBuffer = client.Receive(ref e);
-                        ResponseList.Add(Encoding.ASCII.GetString(recvBuffer));
+                        lock (ResponseList)
+                        {
+                            ResponseList.Add(Encoding.ASCII.GetString(recvBuffer));
+                        }
                         Console.WriteLine(Encoding.ASCII.GetString(recvBuffer));
                     }
                  
@@ -115,7 +118,10 @@ namespace IPToolLite
             try
             {
                 byte[] recvBuffer = client.EndReceive(ar, ref remoteEP);
-                ResponseList.Add(Encoding.ASCII.GetString(recvBuffer));
+                lock (ResponseList)
+                {
+                    ResponseList.Add(Encoding.ASCII.GetString(recvBuffer));
+                }
                 Console.WriteLine(Encoding.ASCII.GetString(recvBuffer));
                 
                 
@@ -148,20 +154,27 @@ namespace IPToolLite
             if (client != null)
             {
                 client.Close();
+                client = null;
             }
         }
 
         /// <summary>
-        /// Returns the live shared list, not a copy, so later replies show up in it and enumerating
-        /// while receiving can throw.
+        /// Returns a copy of the shared list taken under its lock, so the caller can enumerate it
+        /// while replies keep arriving; those show up in the next fetch.
         /// </summary>
         public List<String> fetchResponses()
         {
-            return ResponseList;
+            lock (ResponseList)
+            {
+                return new List<String>(ResponseList);
+            }
         }
         public void clearResponseList()
         {
-            ResponseList.Clear();
+            lock (ResponseList)
+            {
+                ResponseList.Clear();
+            }
         }
 
 

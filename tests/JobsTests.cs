@@ -13,8 +13,8 @@ namespace IPToolLite
     /// The main window, shown as the program shows it: its Load starts the listener, which stays
     /// open for every test of the collection, and the first scan fills the device list. The
     /// devices of stubs/devices.txt answer from the stand-in that stubs/lan.sh runs. The tests
-    /// leave no change pending, so closing the window at the end must stop the listener; a failure
-    /// there is reported as the collection's cleanup failure.
+    /// leave no change pending, so closing the window at the end must stop the listener, which must
+    /// then start again; a failure there is reported as the collection's cleanup failure.
     /// </summary>
     public class LanFixture : IDisposable
     {
@@ -35,13 +35,26 @@ namespace IPToolLite
 
         public void Dispose()
         {
+            CudpServer listener = CudpServer.getInstance();
             Form.Close();
+            Probe("after close");
+            Assert.DoesNotContain("after close", listener.fetchResponses());
+
+            // Listening again after the close takes a new socket.
+            new Thread(listener.startListening) { IsBackground = true }.Start();
+            Assert.True(SpinWait.SpinUntil(() => listener.isListening, 5000));
+            Probe("after restart");
+            Assert.Contains("after restart", listener.fetchResponses());
+            listener.stopListening();
+        }
+
+        static void Probe(string text)
+        {
             using (UdpClient probe = new UdpClient())
             {
-                probe.Send(Encoding.ASCII.GetBytes("after close"), 11, "127.0.0.1", NetworkInfo.UdpPort);
+                probe.Send(Encoding.ASCII.GetBytes(text), text.Length, "127.0.0.1", NetworkInfo.UdpPort);
             }
             Thread.Sleep(500);
-            Assert.DoesNotContain("after close", CudpServer.ResponseList);
         }
     }
 
