@@ -33,7 +33,7 @@ namespace IPToolLite
             m_subnet = Subnet;
             m_gateWay = gateWay;
             // Runs before m_isIp is set to false, so for an old version setProtocol marks the
-            // device not supported and that flag stays set.
+            // device not supported and that flag stays set until the device reports IP or Serial.
             processVersion(version);
             m_isIp = false;
             Version = version;
@@ -292,16 +292,16 @@ namespace IPToolLite
             m_Protocol = typeOfProtocol;
             if (m_Protocol == "IP")
             {
+                m_isNotSupported = false;
                 isIP = true;
                 isNCB = false;
-                m_isNotSupported = false;
 
             }
             else if (m_Protocol == "Serial")
             {
+                m_isNotSupported = false;
                 isNCB = true;
                 isIP = false;
-                m_isNotSupported = false;
             }
             else if(m_Protocol =="NotSupported")
             {
