@@ -114,7 +114,7 @@ namespace IPToolLite
             this.progressBar1.ForeColor = System.Drawing.SystemColors.GradientActiveCaption;
             this.progressBar1.Location = new System.Drawing.Point(15, 533);
             this.progressBar1.MarqueeAnimationSpeed = 1;
-            this.progressBar1.Maximum = 200;
+            this.progressBar1.Maximum = 100;
             this.progressBar1.Name = "progressBar1";
             this.progressBar1.Size = new System.Drawing.Size(533, 23);
             this.progressBar1.Step = 5;
