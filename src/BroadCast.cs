@@ -226,13 +226,13 @@ namespace IPToolLite
 
             StringBuilder sbIp = new StringBuilder();
             string sendingAddress = NetworkInfo.IPAddress;
-            var endPacket = ":020000040040BA";
+            var extendedAddressPacket = ":020000040040BA";
 
             
             sbIp.AppendFormat("to={0}\n", GetToField(IpDevice));
             sbIp.AppendFormat("from={0}\n", sendingAddress);
             sbIp.AppendFormat("msg={0}\n", "program set");
-            sbIp.AppendFormat("line={0}\n\0", endPacket);
+            sbIp.AppendFormat("line={0}\n\0", extendedAddressPacket);
             msg.Add(sbIp.ToString());
 
            
@@ -262,13 +262,13 @@ namespace IPToolLite
 
 
             StringBuilder sbIp2 = new StringBuilder();
-            String endOfProgramSetPakcet = "00000001FF";
+            String endOfProgramSetPacket = "00000001FF";
 
             sbIp2.AppendFormat("to={0}\n", GetToField(IpDevice));
             sbIp2.AppendFormat("from={0}\n", sendingAddress);
             sbIp2.AppendFormat("msg={0}\n", "program set");
             // The leading colon is added here because this string omits it.
-            sbIp2.AppendFormat("line=:{0}\n\0", endOfProgramSetPakcet);
+            sbIp2.AppendFormat("line=:{0}\n\0", endOfProgramSetPacket);
             msg.Add(sbIp2.ToString());
 
             return msg;

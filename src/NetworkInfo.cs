@@ -46,14 +46,14 @@ namespace IPToolLite
                         m_NetworkGateWay = d.Address.ToString();
                         UnicastIPAddressInformationCollection UnicastIPInfoCol = network.GetIPProperties().UnicastAddresses;
 
-                        foreach (UnicastIPAddressInformation UnicatIpInfo in UnicastIPInfoCol)
+                        foreach (UnicastIPAddressInformation UnicastIpInfo in UnicastIPInfoCol)
                         {
 
                             // Only IPv4 addresses are kept, since Subnet is filled from IPv4Mask.
-                            if (UnicatIpInfo.Address.AddressFamily == AddressFamily.InterNetwork)
+                            if (UnicastIpInfo.Address.AddressFamily == AddressFamily.InterNetwork)
                             {
-                                m_ipAddress = UnicatIpInfo.Address.ToString();
-                                m_Subnet = UnicatIpInfo.IPv4Mask.ToString();
+                                m_ipAddress = UnicastIpInfo.Address.ToString();
+                                m_Subnet = UnicastIpInfo.IPv4Mask.ToString();
                                 if (m_Subnet != string.Empty) 
                                 {
                                         break;

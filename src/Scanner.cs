@@ -128,16 +128,16 @@ namespace IPToolLite
                     else if (s.Contains("program get") && s.Contains("line=:") && !s.Contains("line=:00000001FF"))
                     {
                         //Get position first and then break it
-                        int ip_position = s.IndexOf("line=:");                        
+                        int linePosition = s.IndexOf("line=:");                        
                         
                         // The field read is 21 characters from "line=:", which leaves 15
                         // characters after the colon. The check below requires at least 14 of
                         // them, so chars 8 to 13 can be read.
-                        if (ip_position < 0 || ip_position + 21 > s.Length)
+                        if (linePosition < 0 || linePosition + 21 > s.Length)
                         {
                             return;
                         }
-                        string response_part = s.Substring(ip_position, 21);
+                        string response_part = s.Substring(linePosition, 21);
                         string[] splitResponse = response_part.Split(':');
                         if (splitResponse.Length < 2 || splitResponse[1].Length < 14)
                         {
