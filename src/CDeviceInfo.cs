@@ -334,27 +334,27 @@ namespace IPToolLite
           IPAddress subnet = IPAddress.Parse(subnetString);
           IPAddress gateWay = IPAddress.Parse(gatewayString);
 
-          IPAddress Broadcastaddress = GetBroadcastAddress(IpAddress, subnet);
+          IPAddress broadcastAddress = GetBroadcastAddress(IpAddress, subnet);
 
-          IPAddress Naddress = GetAndAddress(IpAddress, subnet);
+          IPAddress networkAddress = GetAndAddress(IpAddress, subnet);
 
-          IPAddress GateWaySubnetadd = GetAndAddress(gateWay, subnet);
+          IPAddress gatewayNetworkAddress = GetAndAddress(gateWay, subnet);
 
           //Check to see if the IP address is the broadcast address or the network number.
 
-          if (IpAddress.Equals(Broadcastaddress) || IpAddress.Equals(Naddress))
+          if (IpAddress.Equals(broadcastAddress) || IpAddress.Equals(networkAddress))
           {
               return false;
           }
 
           //Check to see if the gateway is the host, the broadcast address or the network number.
 
-         if (gateWay.Equals(IpAddress) || gateWay.Equals(Broadcastaddress) || gateWay.Equals(Naddress))
+         if (gateWay.Equals(IpAddress) || gateWay.Equals(broadcastAddress) || gateWay.Equals(networkAddress))
           {
               return false;
           }
 
-         if (Naddress.Equals(GateWaySubnetadd))
+         if (networkAddress.Equals(gatewayNetworkAddress))
          {
              return true;
          }
@@ -420,12 +420,12 @@ namespace IPToolLite
                 
         }
 
-        private bool ValidateIp(string oldvalue)
+        private bool ValidateIp(string addressString)
         {
             bool result = false;
 
             IPAddress address;
-            result = IPAddress.TryParse(oldvalue, out address);
+            result = IPAddress.TryParse(addressString, out address);
 
             if (result)
             {
