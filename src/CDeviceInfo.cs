@@ -55,7 +55,7 @@ namespace IPToolLite
 
         /// <summary>
         /// isIP and isNCB mirror each other: setting one sets the other to the opposite, and the
-        /// val check stops the mutual calls from recursing forever.
+        /// check that the value differs stops the mutual calls from recursing forever.
         /// </summary>
         public bool isIP
         {
@@ -70,10 +70,9 @@ namespace IPToolLite
                     // A not supported device ignores every change to its connection type.
                     if (!IsNotSupported)
                     {
-                        bool val = value;
-                        if (val != m_isIp)
+                        if (value != m_isIp)
                         {
-                            m_isIp = val;
+                            m_isIp = value;
                             this.isNCB = !m_isIp;
                             if (m_isIp)
                             {
@@ -110,8 +109,7 @@ namespace IPToolLite
                 
                 if (!IsNotSupported)
                 {
-                    bool val=value;
-                    if (val != m_isNCB)
+                    if (value != m_isNCB)
                     {
                         m_isNCB = value;
                         this.isIP = !m_isNCB;
@@ -148,12 +146,11 @@ namespace IPToolLite
             }
             set
             {
-                String val = value;
                 // Only a parseable, usable address is stored; anything else is silently dropped
                 // and the old value kept, with no notification.
-                if ((m_subnet != val) && ValidateIp(val))
+                if ((m_subnet != value) && ValidateIp(value))
                 {
-                    m_subnet = val;
+                    m_subnet = value;
                     m_isIpSettingsChanged = true;
                     NotifyPropertyChanged("Subnet");
                 }
@@ -168,8 +165,7 @@ namespace IPToolLite
             }
             set
             {
-                String val = value;
-                if ((val != m_internetAddress) && ValidateIp(val))
+                if ((value != m_internetAddress) && ValidateIp(value))
                 {
                     m_internetAddress = value;
                     m_isIpSettingsChanged = true;
@@ -187,8 +183,7 @@ namespace IPToolLite
             }
             set
             {
-                String val = value;
-                if ((m_gateWay != val) && ValidateIp(val))
+                if ((m_gateWay != value) && ValidateIp(value))
                 {
                     m_gateWay = value;
                     m_isIpSettingsChanged = true;
@@ -208,8 +203,7 @@ namespace IPToolLite
             }
             set
             {
-                string hostname = m_hostName;
-                if (hostname != value)
+                if (m_hostName != value)
                 {
                     m_hostName = value;
                     m_isIpSettingsChanged = true;
@@ -226,10 +220,9 @@ namespace IPToolLite
             }
             set
             {
-                String val = value;
-                if(val != m_Protocol)
+                if(value != m_Protocol)
                 {
-                    m_Protocol = val;
+                    m_Protocol = value;
                     m_ConnectionSettingChanged = true;
                     NotifyPropertyChanged("ProtocolDataString");
                 }

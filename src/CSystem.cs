@@ -64,8 +64,7 @@ namespace IPToolLite
         {
             CDeviceInfo result = null;
 
-                     bool Exists=  DeviceInfoCollection.TryGetValue(Mac, out result);
-                     if(Exists)
+                     if (DeviceInfoCollection.TryGetValue(Mac, out result))
                      {
                          return result;
                      }

@@ -79,9 +79,6 @@ namespace IPToolLite
 
                 }
                 
-                UdpState state = new UdpState();
-                state.e = e;
-                state.u = client;
                 while (true)
                 {
                     byte[] recvBuffer;
@@ -110,7 +107,6 @@ namespace IPToolLite
         private static void ReceiveCallback(IAsyncResult ar)
         {
             IPEndPoint e = new IPEndPoint(IPAddress.Any, 0);
-            UdpClient u = ((UdpState)(ar.AsyncState)).u;
             IPEndPoint remoteEP = ((UdpState)(ar.AsyncState)).e;
             UdpState state = new UdpState();
             state.e = remoteEP;
